@@ -1,0 +1,28 @@
+/*
+ * Destroys its own object once the particle system stops playing, or once no camera renders it any
+ * longer.
+ */
+using UnityEngine;
+
+public class DestroyFinishedParticles : MonoBehaviour
+{
+	private ParticleSystem thisParticleSystem;
+
+	private void Start()
+	{
+		thisParticleSystem = GetComponent<ParticleSystem>();
+	}
+
+	private void Update()
+	{
+		if (!thisParticleSystem.isPlaying)
+		{
+			Object.Destroy(base.gameObject);
+		}
+	}
+
+	private void OnBecameInvisible()
+	{
+		Object.Destroy(base.gameObject);
+	}
+}
