@@ -1,0 +1,9 @@
+/*
+ * Holds the flag that MoveResPlatformSwitchLeft turns on.
+ */
+using UnityEngine;
+
+public class MoveResPlatformTwo : MonoBehaviour
+{
+	public bool moveSwitch;
+}

@@ -1,0 +1,10 @@
+/*
+ * The direction a SawSpawner sends its saws.
+ */
+public enum SpawnerType
+{
+	left,
+	right,
+	down,
+	up
+}
