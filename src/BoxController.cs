@@ -213,7 +213,7 @@ public class BoxController : MonoBehaviour
         Vector3 pos_down = this.transform.position - new Vector3(0, 0.2f, 0);
         Vector3 right = new Vector3(1, 0, 0);
         // Four probes, each 0.4 long, run to both sides from 0.2 above and below the centre. If
-        // none hits, IsChasePlat keeps its previous value.
+        // none hits, IsChasePlat is cleared.
         if (Physics2D.Raycast(pos_up, right, length, LayerMask.GetMask("Plat")) || Physics2D.Raycast(pos_down, right, length, LayerMask.GetMask("Plat")) || Physics2D.Raycast(pos_up, -right, length, LayerMask.GetMask("Plat")) || Physics2D.Raycast(pos_down, -right, length, LayerMask.GetMask("Plat")))
         {
             RaycastHit2D hit;
@@ -245,6 +245,10 @@ public class BoxController : MonoBehaviour
             {
                 IsChasePlat = false;
             }
+        }
+        else
+        {
+            IsChasePlat = false;
         }
     }
 }

@@ -76,8 +76,7 @@ public class FootStepFx : MonoBehaviour
     }
 
     /// <summary>
-    /// Only Run, Jump and Walk are swapped; Fall stays on the surface chosen in Start, so landing
-    /// sounds never follow a change of ground.
+    /// Swaps all four clip sets to the new surface, so landing sounds follow a change of ground too.
     /// </summary>
     public void SwitchGroundType(GroundType groundtype)
     {
@@ -91,21 +90,25 @@ public class FootStepFx : MonoBehaviour
                 case GroundType.Grass:
                     Run = GrassRun;
                     Jump = GrassJump;
+                    Fall = GrassFall;
                     Walk = GrassWalk;
                     break;
                 case GroundType.Rock:
                     Run = RockRun;
                     Jump = RockJump;
+                    Fall = RockFall;
                     Walk = RockWalk;
                     break;
                 case GroundType.Sand:
                     Run = SandRun;
                     Jump = SandJump;
+                    Fall = SandFall;
                     Walk = SandWalk;
                     break;
                 case GroundType.Wood:
                     Run = WoodRun;
                     Jump = WoodJump;
+                    Fall = WoodFall;
                     Walk = WoodWalk;
                     break;
             }

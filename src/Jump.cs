@@ -242,6 +242,10 @@ public class Jump : MonoBehaviour
         }
         
     }
+    void OnJumpInputDown(float force)
+    {
+        _rb.velocity = new Vector2(_rb.velocity.x, force);
+    }
     void SetSwitchFalse()
     {
         _myAnim.SetBool("Switch", false);

@@ -29,6 +29,10 @@ public class ManHealth : MonoBehaviour
     {
         anim.SetTrigger("Death");
     }
+    public void ReceiveDamage(float damage)
+    {
+        Death();
+    }
     void Reborn()
     {
         IsReborn = true;
