@@ -32,9 +32,9 @@ public abstract class SceneTest
     }
 
     /// <summary>An object with a trigger collider.</summary>
-    protected static GameObject Zone(string name, float x, float y, float w = 1, float h = 1)
+    protected static GameObject Zone(string name, float x, float y, float w = 1, float h = 1, string layer = "Default")
     {
-        GameObject o = Level.Obj(name, x, y, "Default", w, h);
+        GameObject o = Level.Obj(name, x, y, layer, w, h);
         o.GetComponent<BoxCollider2D>().isTrigger = true;
         return o;
     }
