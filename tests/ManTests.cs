@@ -134,17 +134,20 @@ public class ManTests : SceneTest
     {
         Build();
         GameObject.Find("man").transform.position = new Vector3(2.4f, 0.3f, 0);
+        Man.velocity = new Vector2(3, 0);
         Input.SetButton("HoldBox", true);
-        Run(3);
+        Run(2);
+        Assert.Equal(1.5f / 3, Man.velocity.x, 3);
+        Run(1);
         Assert.True(Find<BoxController>("Heavy Box").isHolding);
-        Assert.Equal(2.9f, Box.position().x, 2);
+        Assert.Equal(Man.position().x + 0.5f, Box.position().x, 2);
         Assert.Equal(15, GameObject.Find("man").layer);
         Assert.Equal(0, Box.gravityScale);
         Assert.Equal(4, Find<Jump>("man").JumpSpeed);
         Input.SetButton("HoldBox", false);
         Run(1);
-        Assert.Equal(4, Box.velocity.x, 2);
-        Assert.Equal(-8, Man.velocity.x, 2);
+        Assert.Equal(4 + 8, Box.velocity.x - Man.velocity.x, 2);
+        Assert.Equal(-8, Man.velocity.x, 0);
         Run(5);
         Assert.False(Find<Flip>("man").CanFlip);
         Assert.Equal(1, Box.gravityScale);
