@@ -1,4 +1,3 @@
-using System.Linq;
 using UnityEngine;
 using Xunit;
 using static Level;
@@ -28,17 +27,23 @@ public class LevelMechanicsTests : SceneTest
         Assert.True(button.GetComponent<BoxCollider2D>().enabled);
     }
 
+    /// <summary>A door piece under a button that a box holds down.</summary>
+    static Rigidbody2D DoorUnderPressedButton()
+    {
+        Rigidbody2D door = Actor("door", -2, 1, layer: "door");
+        door.transform.parent = PressureButton().transform;
+        door.gameObject.AddComponent<DoorControl>().speed = 50;
+        Actor("box", 0, 0.35f, "Box", "Box");
+        return door;
+    }
+
     [Fact]
     public void DoorControlRisesWhileItsButtonIsOpenAndSinksOtherwise()
     {
-        Button button = PressureButton();
-        Rigidbody2D door = Actor("door", -2, 1, layer: "door");
-        door.transform.parent = button.transform;
-        door.gameObject.AddComponent<DoorControl>().speed = 50;
-        Rigidbody2D box = Actor("box", 0, 0.35f, "Box", "Box");
+        Rigidbody2D door = DoorUnderPressedButton();
         Run(3);
         Assert.Equal(1, door.velocity.y, 3);
-        box.transform.position = new Vector3(5, 0, 0);
+        GameObject.Find("box").transform.position = new Vector3(5, 0, 0);
         Run(2);
         Assert.Equal(-1, door.velocity.y, 3);
     }
@@ -46,11 +51,7 @@ public class LevelMechanicsTests : SceneTest
     [Fact]
     public void DoorControlStopsRisingAtIgnoreDoor()
     {
-        Button button = PressureButton();
-        Rigidbody2D door = Actor("door", -2, 1, layer: "door");
-        door.transform.parent = button.transform;
-        door.gameObject.AddComponent<DoorControl>().speed = 50;
-        Actor("box", 0, 0.35f, "Box", "Box");
+        Rigidbody2D door = DoorUnderPressedButton();
         Zone("top", -2, 1.1f, 0.3f, 0.1f, "Ignore Door");
         Run(3);
         Assert.Equal(0, door.velocity.y, 3);

@@ -47,6 +47,7 @@ namespace UnityEngine
         {
             axes.Clear();
             held.Clear();
+            last.Clear();
             NextFrame();
         }
     }
