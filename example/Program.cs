@@ -10,7 +10,7 @@ using UnityEngine.UI;
 
 public static class Level
 {
-    public static readonly string[] Buttons = { "Jump", "HoldBox", "SwitchPosition", "Reborn", "Use", "SwitchScence" };
+    static readonly string[] Buttons = { "Jump", "HoldBox", "SwitchPosition", "Reborn", "Use", "SwitchScence" };
 
     /// <summary>An object at (x, y) on the named layer, with a box collider of size (w, h) unless w is 0.</summary>
     public static GameObject Obj(string name, float x, float y, string layer = "Default", float w = 0, float h = 0, Transform parent = null)

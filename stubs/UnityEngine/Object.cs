@@ -34,8 +34,7 @@ namespace UnityEngine
 
         public static void DontDestroyOnLoad(Object target) => ((target as Component)?.gameObject ?? (GameObject)target).persistent = true;
 
-        public static T FindObjectOfType<T>() where T : Object =>
-            Engine.objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components).OfType<T>().FirstOrDefault();
+        public static T FindObjectOfType<T>() where T : Object => Engine.Active<T>().FirstOrDefault();
 
         /// <summary>Copies the object with its components' field values and its children; references to
         /// parts of the original point at the copy's parts.</summary>

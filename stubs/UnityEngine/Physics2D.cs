@@ -89,7 +89,7 @@ namespace UnityEngine
         internal static HashSet<(BoxCollider2D, BoxCollider2D)> contacts = new HashSet<(BoxCollider2D, BoxCollider2D)>();
 
         static List<BoxCollider2D> Colliders() =>
-            Engine.objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components).OfType<BoxCollider2D>().Where(c => c.enabled).ToList();
+            Engine.Active<BoxCollider2D>().Where(c => c.enabled).ToList();
 
         /// <summary>The nearest collider on a layer of the mask (by default all but Ignore Raycast) that
         /// the ray meets within distance; one that holds the origin is hit at distance 0.</summary>
@@ -126,7 +126,7 @@ namespace UnityEngine
         internal static void Step()
         {
             List<BoxCollider2D> colliders = Colliders();
-            foreach (Rigidbody2D body in Engine.objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components).OfType<Rigidbody2D>().ToList())
+            foreach (Rigidbody2D body in Engine.Active<Rigidbody2D>().ToList())
             {
                 body.velocity += gravity * body.gravityScale * Time.fixedDeltaTime;
                 Vector3 p = body.transform.position;
