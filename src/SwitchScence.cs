@@ -3,7 +3,8 @@
  * starts. When the player presses Use beside this object, or presses SwitchScence, it fades to
  * black and loads the next build index. Once the ManHealth on "man" reports IsReborn, it fades to
  * black and reloads the current scene. Both fade directions share one alpha value, and Update
- * polls input and then runs the flag-driven fades every frame.
+ * polls input and then runs the flag-driven fades every frame; a change or reload asked for during
+ * the opening fade-in waits until it has finished.
  */
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -31,9 +32,9 @@ public class SwitchScence : MonoBehaviour {
         SWITCH();
         if(sceneStarting)
             StartScene();
-        if(sceneOuting)
+        else if(sceneOuting)
             EndScene();
-        if(mh.IsReborn)
+        else if(mh.IsReborn)
             ReloadScene();
     }
     private void SWITCH() {

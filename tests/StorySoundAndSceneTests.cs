@@ -74,6 +74,18 @@ public class StorySoundAndSceneTests : SceneTest
     }
 
     [Fact]
+    public void SwitchScenceAskedDuringTheFadeInWaitsForItThenLoads()
+    {
+        Build();
+        Run(9);
+        Press("SwitchScence");
+        Run(55);
+        Assert.Equal(0, SceneManager.GetActiveScene().buildIndex);
+        Run(10);
+        Assert.Equal(1, SceneManager.GetActiveScene().buildIndex);
+    }
+
+    [Fact]
     public void SwitchScenceWrapsFromTheLastSceneAndReloadsOnRebirth()
     {
         SceneManager.sceneLoaded += scene => Build();
