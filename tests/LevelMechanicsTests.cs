@@ -264,16 +264,29 @@ public class LevelMechanicsTests : SceneTest
         Assert.False(o.activeSelf);
     }
 
-    [Fact]
-    public void DestroyFinishedParticlesRemovesStoppedParticles()
+    static GameObject Particles(string name, float x, bool loop)
     {
-        GameObject o = Obj("sparks", 0, 0);
+        GameObject o = Obj(name, x, 0);
+        o.AddComponent<SpriteRenderer>();
         ParticleSystem particles = o.AddComponent<ParticleSystem>();
+        particles.duration = 1;
+        particles.loop = loop;
         o.AddComponent<DestroyFinishedParticles>();
-        Run(3);
-        Assert.True(o != null);
-        particles.Stop();
+        return o;
+    }
+
+    [Fact]
+    public void DestroyFinishedParticlesRemovesParticlesThatEndOrLeaveTheView()
+    {
+        Obj("camera", 0, 0).AddComponent<Camera>().tag = "MainCamera";
+        GameObject once = Particles("once", 0, false), looping = Particles("looping", 0, true), leaving = Particles("leaving", 1, true);
+        Run(49);
+        Assert.True(once != null);
+        leaving.transform.position = new Vector3(10, 0, 0);
         Run(1);
-        Assert.True(o == null);
+        Assert.True(leaving == null);
+        Run(1);
+        Assert.True(once == null);
+        Assert.True(looping != null);
     }
 }

@@ -51,6 +51,8 @@ namespace UnityEngine
                         f.SetValue(to, Remap(f.GetValue(c), map));
                 if (to is MonoBehaviour m)
                     m.awoken = m.started = false;
+                else if (to is ParticleSystem p)
+                    p.startTime = Time.time;
             }
             return (T)map[original];
         }

@@ -108,6 +108,13 @@ namespace UnityEngine
         public static Camera main => Engine.objects.Where(o => o.activeInHierarchy && o.tag == "MainCamera")
             .Select(o => o.GetComponent<Camera>()).FirstOrDefault(c => c != null);
 
+        /// <summary>Half the view's height; the width follows the screen's aspect.</summary>
+        public float orthographicSize = 5;
+
+        internal bool Sees(Vector3 point) =>
+            Mathf.Abs(point.y - transform.position.y) <= orthographicSize
+            && Mathf.Abs(point.x - transform.position.x) <= orthographicSize * Screen.width / Screen.height;
+
         /// <summary>The position's change over the last frame, per second.</summary>
         public Vector3 velocity { get; private set; }
 
@@ -133,12 +140,17 @@ namespace UnityEngine
         public Color color = Color.white;
     }
 
-    /// <summary>Plays from the start until stopped.</summary>
+    /// <summary>Plays from its creation until stopped or, unless it loops, until it has played its duration.</summary>
     public class ParticleSystem : Component
     {
-        public bool isPlaying { get; private set; } = true;
+        public float duration = 5;
+        public bool loop = true;
+        internal float startTime = Time.time;
+        bool stopped;
 
-        public void Stop() => isPlaying = false;
+        public bool isPlaying => !stopped && (loop || Time.time - startTime < duration);
+
+        public void Stop() => stopped = true;
     }
 
     [AttributeUsage(AttributeTargets.Field)]
