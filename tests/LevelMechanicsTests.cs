@@ -89,8 +89,9 @@ public class LevelMechanicsTests : SceneTest
         Run(2);
         Assert.Equal(0, piece.velocity.y);
         door.IsDown = true;
-        Run(1);
+        Run(20);
         Assert.Equal(-1, piece.velocity.y, 3);
+        Assert.Equal(1, piece.position().y - door.transform.position.y, 3);
     }
 
     [Fact]
@@ -127,18 +128,28 @@ public class LevelMechanicsTests : SceneTest
     }
 
     [Fact]
-    public void TrampolineLaunchesWhatHitsItWithItsForce()
+    public void TrampolineLaunchesWhatHitsItWithItsForceThoughTheManCarriesTheBox()
     {
-        Build();
-        GameObject trampoline = Obj("trampoline", 0, 1, "Default", 1, 0.2f);
-        trampoline.AddComponent<Animator>();
-        Serialize(trampoline.AddComponent<Trampoline>(), "propultionForce", 8f);
-        GameObject.Find("man").transform.position = new Vector3(0, 2, 0);
-        Rigidbody2D man = Find<Rigidbody2D>("man");
-        for (int i = 0; i < 40 && man.velocity.y <= 0; i++)
-            Run(1);
-        Assert.Equal(8, man.velocity.y, 3);
-        Assert.True(trampoline.GetComponent<Animator>().GetBool("boing"));
+        foreach (bool holding in new[] { false, true })
+        {
+            Engine.Reset();
+            Build();
+            GameObject trampoline = Obj("trampoline", 2.4f, 1, "Default", 1, 0.2f);
+            trampoline.AddComponent<Animator>();
+            Serialize(trampoline.AddComponent<Trampoline>(), "propultionForce", 8f);
+            GameObject.Find("man").transform.position = new Vector3(2.4f, 0.3f, 0);
+            Input.SetButton("HoldBox", holding);
+            Run(3);
+            GameObject.Find("man").transform.position = new Vector3(2.4f, 2, 0);
+            if (holding)
+                GameObject.Find("Heavy Box").transform.position = new Vector3(2.9f, 2, 0);
+            Rigidbody2D man = Find<Rigidbody2D>("man");
+            for (int i = 0; i < 40 && man.velocity.y <= 0; i++)
+                Run(1);
+            Assert.Equal(holding, Find<BoxController>("Heavy Box").isHolding);
+            Assert.Equal(8, man.velocity.y, 3);
+            Assert.True(trampoline.GetComponent<Animator>().GetBool("boing"));
+        }
     }
 
     [Fact]

@@ -55,8 +55,9 @@ public class ManTests : SceneTest
     public void ManControllerRidesABoxThatChasesAPlatform()
     {
         Build();
-        GameObject.Find("man").transform.position = new Vector3(3, 0.8f, 0);
-        Man.gravityScale = 0;
+        GameObject.Find("man").transform.position = new Vector3(3, 1.5f, 0);
+        Run(30);
+        Assert.InRange(Man.position().y, 0.77f, 0.83f);
         Box.velocity = new Vector2(1, 0);
         Obj("chase", 3.5f, 0.25f, "Plat", 0.3f, 0.5f).tag = "ChasePlat";
         Run(3);
@@ -171,17 +172,22 @@ public class ManTests : SceneTest
     }
 
     [Fact]
-    public void JackBoxMovesABoxOnTheHeadWithTheMan()
+    public void JackBoxCarriesABoxDroppedOnTheHeadAlongWithTheMan()
     {
         Build();
-        GameObject.Find("Heavy Box").transform.position = new Vector3(0, 0.85f, 0);
-        Man.velocity = new Vector2(2, 0);
-        Run(1);
+        GameObject.Find("Heavy Box").transform.position = new Vector3(0, 1.5f, 0);
+        Run(30);
         Assert.True(Find<JackBox>("man").IsJack);
         Assert.Equal(14, GameObject.Find("man").layer);
-        Assert.Equal(1, Box.velocity.x, 2);
+        Assert.InRange(Box.position().y, 0.82f, 0.88f);
         Assert.Equal(0.45f, Find<BoxCollider2D>("Heavy Box").size.x, 3);
+        Input.SetAxis("Horizontal", 1);
         Run(40);
+        Assert.True(Find<JackBox>("man").IsJack);
+        Assert.InRange(Box.position().x - Man.position().x, -0.1f, 0.1f);
+        Assert.Equal(1.5f, Box.velocity.x, 2);
+        GameObject.Find("Heavy Box").transform.position = new Vector3(5, 0.25f, 0);
+        Run(1);
         Assert.False(Find<JackBox>("man").IsJack);
         Assert.Equal(8, GameObject.Find("man").layer);
         Assert.Equal(0.5f, Find<BoxCollider2D>("Heavy Box").size.x, 3);

@@ -1,6 +1,7 @@
-// Stand-in for the Unity engine: simple 2D physics. Bodies fall with gravity and are pushed out of
-// static boxes; boxes are axis-aligned (rotation and scale are ignored); raycasts, layers and
-// trigger and collision messages work on those boxes. No friction, no bounce, no body-body contact.
+// Stand-in for the Unity engine: simple 2D physics. Bodies fall with gravity, are parted from each
+// other by mass and pushed out of static boxes; boxes are axis-aligned (rotation and scale are
+// ignored); raycasts, layers and trigger and collision messages work on those boxes. No friction,
+// no bounce.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -49,7 +50,8 @@ namespace UnityEngine
 
     public class Collision2D
     {
-        public GameObject gameObject => collider.gameObject;
+        /// <summary>The object of the other collider's body, or of the collider where it has none.</summary>
+        public GameObject gameObject => collider.attachedRigidbody?.gameObject ?? collider.gameObject;
         public Collider2D collider { get; internal set; }
     }
 
@@ -121,21 +123,34 @@ namespace UnityEngine
             return true;
         }
 
-        /// <summary>One fixed step: integrate the bodies, push them out of static boxes, then send the
-        /// trigger and collision messages.</summary>
+        /// <summary>One fixed step: move every body from where it was by its own velocity, part
+        /// overlapping bodies and push them out of static boxes, then send the trigger and collision
+        /// messages.</summary>
         internal static void Step()
         {
             List<BoxCollider2D> colliders = Colliders();
-            foreach (Rigidbody2D body in Engine.Active<Rigidbody2D>().ToList())
+            // Parents before children, so each body ends where its own velocity takes it.
+            List<Rigidbody2D> bodies = Engine.Active<Rigidbody2D>().OrderBy(b => Depth(b.transform)).ToList();
+            var next = new List<Vector2>();
+            foreach (Rigidbody2D body in bodies)
             {
                 body.velocity += gravity * body.gravityScale * Time.fixedDeltaTime;
-                Vector3 p = body.transform.position;
-                Vector2 next = body.moveTo ?? (Vector2)p + body.velocity * Time.fixedDeltaTime;
-                body.transform.position = new Vector3(next.x, next.y, p.z);
+                next.Add(body.moveTo ?? (Vector2)body.transform.position + body.velocity * Time.fixedDeltaTime);
                 body.moveTo = null;
-                foreach (BoxCollider2D own in colliders.Where(c => !c.isTrigger && c.attachedRigidbody == body))
-                    foreach (BoxCollider2D wall in colliders.Where(c => !c.isTrigger && c.attachedRigidbody == null))
-                        PushOut(body, own, wall);
+            }
+            for (int i = 0; i < bodies.Count; i++)
+                bodies[i].transform.position = new Vector3(next[i].x, next[i].y, bodies[i].transform.position.z);
+            var solid = colliders.Where(c => !c.isTrigger).Select(c => (collider: c, body: c.attachedRigidbody)).ToList();
+            // A few rounds, so that a stack (a box on the man on the ground) settles.
+            for (int round = 0; round < 8; round++)
+            {
+                for (int i = 0; i < solid.Count; i++)
+                    for (int j = i + 1; j < solid.Count; j++)
+                        if (solid[i].body != null && solid[j].body != null && solid[i].body != solid[j].body)
+                            Separate(solid[i].collider, solid[i].body, solid[j].collider, solid[j].body);
+                foreach (var own in solid.Where(s => s.body != null))
+                    foreach (var wall in solid.Where(s => s.body == null))
+                        Separate(own.collider, own.body, wall.collider, null);
             }
             var now = new HashSet<(BoxCollider2D, BoxCollider2D)>();
             for (int i = 0; i < colliders.Count; i++)
@@ -157,23 +172,26 @@ namespace UnityEngine
             contacts = now;
         }
 
-        static void PushOut(Rigidbody2D body, BoxCollider2D own, BoxCollider2D wall)
+        static int Depth(Transform t) => t.parent == null ? 0 : 1 + Depth(t.parent);
+
+        // Pushes two overlapping boxes apart along the shallower axis, each by a share inverse to its
+        // mass, and gives both their mass-weighted mean velocity along it. A static box (no body)
+        // stands as one of endless mass at rest.
+        static void Separate(BoxCollider2D a, Rigidbody2D bodyA, BoxCollider2D b, Rigidbody2D bodyB)
         {
-            Vector2 d = (Vector2)own.transform.position - (Vector2)wall.transform.position;
-            float x = (own.size.x + wall.size.x) / 2 - Math.Abs(d.x);
-            float y = (own.size.y + wall.size.y) / 2 - Math.Abs(d.y);
+            Vector2 d = (Vector2)a.transform.position - (Vector2)b.transform.position;
+            float x = (a.size.x + b.size.x) / 2 - Math.Abs(d.x);
+            float y = (a.size.y + b.size.y) / 2 - Math.Abs(d.y);
             if (x <= 0 || y <= 0)
                 return;
-            if (x < y)
-            {
-                body.transform.position += new Vector3(d.x < 0 ? -x : x, 0, 0);
-                body.velocity.x = 0;
-            }
-            else
-            {
-                body.transform.position += new Vector3(0, d.y < 0 ? -y : y, 0);
-                body.velocity.y = 0;
-            }
+            float shareA = bodyB == null ? 1 : bodyB.mass / (bodyA.mass + bodyB.mass);
+            Vector2 mean = bodyB == null ? new Vector2(0, 0) : (bodyA.velocity * bodyA.mass + bodyB.velocity * bodyB.mass) / (bodyA.mass + bodyB.mass);
+            Vector3 push = x < y ? new Vector3(d.x < 0 ? -x : x, 0, 0) : new Vector3(0, d.y < 0 ? -y : y, 0);
+            bodyA.transform.position += push * shareA;
+            if (bodyB != null)
+                bodyB.transform.position -= push * (1 - shareA);
+            foreach (Rigidbody2D body in new[] { bodyA, bodyB }.Where(body => body != null))
+                body.velocity = x < y ? new Vector2(mean.x, body.velocity.y) : new Vector2(body.velocity.x, mean.y);
         }
 
         // Overlapping or touching, so a body resting on a box is in contact with it.
