@@ -202,8 +202,7 @@ namespace UnityEngine
         static void Message(BoxCollider2D a, BoxCollider2D b, string name)
         {
             foreach (var (self, other) in new[] { (a, b), (b, a) })
-                foreach (MonoBehaviour m in self.gameObject.components.OfType<MonoBehaviour>().Where(m => m.enabled).ToList())
-                    Engine.Call(m, name, name == "OnCollisionEnter2D" ? new Collision2D { collider = other } : (object)other);
+                Engine.Send(self.gameObject, name, name == "OnCollisionEnter2D" ? new Collision2D { collider = other } : (object)other);
         }
     }
 }
