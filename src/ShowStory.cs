@@ -6,6 +6,10 @@ public class ShowStory : MonoBehaviour
     private Text story;
 
     public float fadeSpeed = 0.5f;
+    // Entering and leaving only set the colours to fade between; Update steps the fade, which takes
+    // 1/fadeSpeed seconds and then leaves the text alone.
+    private Color from, target;
+    private float progress = 1;
     // Start is called before the first frame update
     void Start()
     {
@@ -15,16 +19,26 @@ public class ShowStory : MonoBehaviour
     private void OnTriggerEnter2D(Collider2D collision)
     {
         
-        // Runs once per enter, so the text moves only fadeSpeed*deltaTime of the way toward black,
-        // not a full fade.
-        story.color = Color.Lerp(story.color, Color.black, fadeSpeed * Time.deltaTime);
+        from = story.color;
+        target = Color.black;
+        progress = 0;
         
     }
     private void OnTriggerExit2D(Collider2D collision)
     {
         
-        // Same single partial step toward transparent on exit.
-        story.color = Color.Lerp(story.color, Color.clear, fadeSpeed * Time.deltaTime);
+        // Fades toward transparent from wherever the text is when the player leaves.
+        from = story.color;
+        target = Color.clear;
+        progress = 0;
         
+    }
+    void Update()
+    {
+        if (progress < 1)
+        {
+            progress += fadeSpeed * Time.deltaTime;
+            story.color = Color.Lerp(from, target, progress);
+        }
     }
 }

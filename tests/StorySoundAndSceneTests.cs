@@ -30,16 +30,17 @@ public class StorySoundAndSceneTests : SceneTest
     }
 
     [Fact]
-    public void ShowStoryStepsTheTextTowardsBlackOnEntryAndClearOnExit()
+    public void ShowStoryFadesTheTextToBlackOnEntryAndToClearOnExit()
     {
         Build();
         Zone("story zone", 0, 0.5f).AddComponent<ShowStory>();
-        Run(2);
-        Assert.Equal(new Color(0.99f, 0.99f, 0.99f, 1), Story.color);
+        Run(50);
+        Assert.Equal(0.5f, Story.color.r, 2);
+        Run(51);
+        Assert.Equal(Color.black, Story.color);
         GameObject.Find("man").transform.position = new Vector3(5, 0.3f, 0);
-        Run(2);
-        Assert.Equal(0.99f * 0.99f, Story.color.r, 4);
-        Assert.Equal(0.99f, Story.color.a, 4);
+        Run(101);
+        Assert.Equal(Color.clear, Story.color);
     }
 
     [Fact]
