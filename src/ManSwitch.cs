@@ -26,7 +26,8 @@ public class ManSwitch : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        _isSwitch=Input.GetButtonDown("SwitchPosition");
+        // Kept until the next physics step reads it, so a frame without one can't drop the press.
+        _isSwitch|=Input.GetButtonDown("SwitchPosition");
         
     }
     private void FixedUpdate() {
@@ -34,6 +35,7 @@ public class ManSwitch : MonoBehaviour
         if(_isSwitch && CanSwitch){
             SwitchPositionWithBox();
         }
+        _isSwitch=false;
     }
 
     void SwitchPositionWithBox()
