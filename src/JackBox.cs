@@ -18,8 +18,8 @@ public class JackBox : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        // Takes the first object tagged "Box"; the width restored on release is always that
-        // object's, even if another box was carried.
+        // Takes the first object tagged "Box"; a different box that is carried takes its place,
+        // with its own width, so the box restored on release is the last one carried.
         HeavyBox = GameObject.FindGameObjectWithTag("Box");
         _boxSizeX = HeavyBox.GetComponent<BoxCollider2D>().size.x;
         thisLayer = gameObject.layer;
@@ -50,8 +50,8 @@ public class JackBox : MonoBehaviour
             // Layer 14 replaces the player's own layer while carrying; the layer saved in Start is
             // put back when the box leaves.
             gameObject.layer = 14;
-            // IsBox is cleared again at the end of every ManController.Run, so it has to be set
-            // here on every physics step.
+            // IsBox is cleared again at the end of every ManController.JumpRun, so it has to be
+            // set here on every physics step.
             GetComponent<ManController>().IsBox = true;
             RaycastHit2D hit;
             if(JackBox_L)
@@ -66,6 +66,11 @@ public class JackBox : MonoBehaviour
             // own vertical speed is left alone.
             Vector2 velocity = new Vector2(GetComponent<Rigidbody2D>().velocity.x, hit.rigidbody.velocity.y);
             hit.rigidbody.velocity = Vector2.Lerp(hit.rigidbody.velocity, velocity, 0.5f);
+            if (hit.collider.gameObject != HeavyBox)
+            {
+                HeavyBox = hit.collider.gameObject;
+                _boxSizeX = HeavyBox.GetComponent<BoxCollider2D>().size.x;
+            }
             // Narrows the carried box's collider width to 0.45 while it rides on the player.
             hit.collider.gameObject.GetComponent<BoxCollider2D>().size= new Vector2(0.45f, hit.collider.gameObject.GetComponent<BoxCollider2D>().size.y);
         }

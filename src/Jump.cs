@@ -147,12 +147,12 @@ public class Jump : MonoBehaviour
         }
         if (_isJump)
         {
-            fsFX.JumpFx();
             // Friction is dropped at take-off so a wall or floor contact cannot hold back the
             // first jump frame.
             _rb.sharedMaterial = FrictionOff;
             if ((Jumpable))
             {
+                fsFX.JumpFx();
                 _myAnim.SetBool("Jump", true);
                 
                 if (IsOnPlat && GetComponent<PlatJump>()!=null)

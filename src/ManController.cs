@@ -135,10 +135,9 @@ public class ManController : MonoBehaviour
                 }
             }
         }
-        // Runable and IsBox are reset every step, so other scripts must set them again each time
-        // they want them.
+        // Runable is reset every step, and IsBox at the end of JumpRun, so other scripts must set
+        // them again each time they want them.
         Runable = true;
-        IsBox = false;
     }
     /// <summary>
     /// Only the facing side is probed, 0.25 below the pivot and 0.2 long, so a Plat behind the
@@ -267,6 +266,7 @@ public class ManController : MonoBehaviour
                 _rb.AddForce(new Vector2(0, 0));
             }
         }
+        IsBox = false;
     }
     void isBlow()
     {
