@@ -15,8 +15,8 @@ public class AlwaysPlayBgm : MonoBehaviour
             // This lookup covers access to the instance before any Awake has run.
             if (_instance == null)
             {
-                _instance = Object.FindObjectOfType<AlwaysPlayBgm>();
-                Object.DontDestroyOnLoad(_instance.gameObject);
+                _instance = FindObjectOfType<AlwaysPlayBgm>();
+                DontDestroyOnLoad(_instance.gameObject);
             }
             return _instance;
         }
@@ -27,11 +27,11 @@ public class AlwaysPlayBgm : MonoBehaviour
         if (_instance == null)
         {
             _instance = this;
-            Object.DontDestroyOnLoad(this);
+            DontDestroyOnLoad(this);
         }
         else if (this != _instance)
         {
-            Object.Destroy(base.gameObject);
+            Destroy(gameObject);
         }
     }
 }

@@ -24,8 +24,8 @@ public class CheckPoint1 : MonoBehaviour
 	{
 		if (other.tag == collideTag)
 		{
-			checkPointEffect.SetActive(value: true);
-			checkPointIcon.SetActive(value: true);
+			checkPointEffect.SetActive(true);
+			checkPointIcon.SetActive(true);
 		}
 	}
 }

@@ -17,12 +17,12 @@ public class DestroyFinishedParticles : MonoBehaviour
 	{
 		if (!thisParticleSystem.isPlaying)
 		{
-			Object.Destroy(base.gameObject);
+			Destroy(gameObject);
 		}
 	}
 
 	private void OnBecameInvisible()
 	{
-		Object.Destroy(base.gameObject);
+		Destroy(gameObject);
 	}
 }

@@ -24,7 +24,7 @@ public class FadeOutAndDestroy : MonoBehaviour
 		renderer.color = color;
 		if (color.a <= 0f)
 		{
-			base.gameObject.SetActive(value: false);
+			gameObject.SetActive(false);
 		}
 	}
 }

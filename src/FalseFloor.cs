@@ -25,9 +25,8 @@ public class FalseFloor : MonoBehaviour
 
     private void TriggerFloor()
     {
-        GameObject gameObject = Object.Instantiate<GameObject>(particles);
-        gameObject.transform.position = base.transform.position;
-        Object.Destroy(base.gameObject);
+        Instantiate(particles).transform.position = transform.position;
+        Destroy(gameObject);
     }
 
     private void OnTriggerEnter2D(Collider2D collision)

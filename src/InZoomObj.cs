@@ -10,7 +10,7 @@ public class InZoomObj : MonoBehaviour
 
 	private void Start()
 	{
-		dolly = Object.FindObjectOfType<DollyZoom>();
+		dolly = FindObjectOfType<DollyZoom>();
 	}
 
 	private void Update()

@@ -10,7 +10,7 @@ public class MoveResPlatformSwitch : MonoBehaviour
 
 	private void Awake()
 	{
-		moveResPlatform = Object.FindObjectOfType<MoveResPlatform>();
+		moveResPlatform = FindObjectOfType<MoveResPlatform>();
 	}
 
 	private void Update()
@@ -22,7 +22,7 @@ public class MoveResPlatformSwitch : MonoBehaviour
 		if (other.transform.tag == "Player")
 		{
 			moveResPlatform.moveSwitch = true;
-			base.gameObject.SetActive(value: false);
+			gameObject.SetActive(false);
 		}
 	}
 }

@@ -10,7 +10,7 @@ public class MoveResPlatformSwitchLeft : MonoBehaviour
 
 	private void Awake()
 	{
-		moveResPlatformTwo = Object.FindObjectOfType<MoveResPlatformTwo>();
+		moveResPlatformTwo = FindObjectOfType<MoveResPlatformTwo>();
 	}
 
 	private void Update()
@@ -22,7 +22,7 @@ public class MoveResPlatformSwitchLeft : MonoBehaviour
 		if (other.transform.tag == "Player")
 		{
 			moveResPlatformTwo.moveSwitch = true;
-			base.gameObject.SetActive(value: false);
+			gameObject.SetActive(false);
 		}
 	}
 }

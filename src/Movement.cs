@@ -23,7 +23,7 @@ public class Movement : MonoBehaviour
 
 	private void Update()
 	{
-		Vector3 position = base.transform.position;
+		Vector3 position = transform.position;
 		if (movement == MovementType.onlyLeft || movement == MovementType.onlyDown)
 		{
 			currentValue -= speed * Time.deltaTime;
@@ -40,6 +40,6 @@ public class Movement : MonoBehaviour
 		{
 			position.y = currentValue;
 		}
-		base.transform.position = position;
+		transform.position = position;
 	}
 }

@@ -32,7 +32,7 @@ public class MovingPlatform : MonoBehaviour
 
 	private void MoveObj()
 	{
-		rb.MovePosition(base.transform.position + base.transform.forward * Time.deltaTime);
+		rb.MovePosition(transform.position + transform.forward * Time.deltaTime);
 		platform.transform.position = Vector2.MoveTowards(platform.transform.position, currentPoint.position, Time.deltaTime * moveSpeed);
 		// MoveTowards stops exactly on the target, so this check fires on arrival. With three
 		// points, the selection cycles 0, 1, 2, 0.

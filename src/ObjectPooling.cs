@@ -38,8 +38,8 @@ public class ObjectPooling : MonoBehaviour
 
 	private GameObject AddSaw()
 	{
-		GameObject newSaw = Object.Instantiate(saw);
-		newSaw.SetActive(value: false);
+		GameObject newSaw = Instantiate(saw);
+		newSaw.SetActive(false);
 		pooledSaws.Add(newSaw);
 		return newSaw;
 	}

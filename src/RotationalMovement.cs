@@ -21,8 +21,8 @@ public class RotationalMovement : MonoBehaviour
 
 	private void MoveRotate()
 	{
-		angle = base.transform.rotation.eulerAngles.z;
+		angle = transform.rotation.eulerAngles.z;
 		angle += rotSpeed * Time.deltaTime;
-		base.transform.rotation = Quaternion.Euler(new Vector3(0f, 0f, angle));
+		transform.rotation = Quaternion.Euler(new Vector3(0f, 0f, angle));
 	}
 }

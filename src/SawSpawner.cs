@@ -44,38 +44,38 @@ public class SawSpawner : MonoBehaviour
 			GameObject spawnedSaw = ObjectPooling.instance.GetSpawnedSaw();
 			// Left and right spawners record the starting x. Up and down spawners record y
 			// instead.
-			spawnedSaw.GetComponent<Movement>().currentValue = base.transform.position.x;
+			spawnedSaw.GetComponent<Movement>().currentValue = transform.position.x;
 			spawnedSaw.GetComponent<Movement>().movement = MovementType.onlyLeft;
-			spawnedSaw.transform.position = base.transform.position;
+			spawnedSaw.transform.position = transform.position;
 			spawnedSaw.GetComponent<Movement>().speed = speed;
-			spawnedSaw.SetActive(value: true);
+			spawnedSaw.SetActive(true);
 		}
 		else if (spawnerType == SpawnerType.right)
 		{
 			GameObject spawnedSaw2 = ObjectPooling.instance.GetSpawnedSaw();
-			spawnedSaw2.GetComponent<Movement>().currentValue = base.transform.position.x;
+			spawnedSaw2.GetComponent<Movement>().currentValue = transform.position.x;
 			spawnedSaw2.GetComponent<Movement>().movement = MovementType.onlyRight;
-			spawnedSaw2.transform.position = base.transform.position;
+			spawnedSaw2.transform.position = transform.position;
 			spawnedSaw2.GetComponent<Movement>().speed = speed;
-			spawnedSaw2.SetActive(value: true);
+			spawnedSaw2.SetActive(true);
 		}
 		else if (spawnerType == SpawnerType.down)
 		{
 			GameObject spawnedSaw3 = ObjectPooling.instance.GetSpawnedSaw();
-			spawnedSaw3.GetComponent<Movement>().currentValue = base.transform.position.y;
+			spawnedSaw3.GetComponent<Movement>().currentValue = transform.position.y;
 			spawnedSaw3.GetComponent<Movement>().movement = MovementType.onlyDown;
-			spawnedSaw3.transform.position = base.transform.position;
+			spawnedSaw3.transform.position = transform.position;
 			spawnedSaw3.GetComponent<Movement>().speed = speed;
-			spawnedSaw3.SetActive(value: true);
+			spawnedSaw3.SetActive(true);
 		}
 		else if (spawnerType == SpawnerType.up)
 		{
 			GameObject spawnedSaw4 = ObjectPooling.instance.GetSpawnedSaw();
-			spawnedSaw4.GetComponent<Movement>().currentValue = base.transform.position.y;
+			spawnedSaw4.GetComponent<Movement>().currentValue = transform.position.y;
 			spawnedSaw4.GetComponent<Movement>().movement = MovementType.onlyUp;
-			spawnedSaw4.transform.position = base.transform.position;
+			spawnedSaw4.transform.position = transform.position;
 			spawnedSaw4.GetComponent<Movement>().speed = speed;
-			spawnedSaw4.SetActive(value: true);
+			spawnedSaw4.SetActive(true);
 		}
 	}
 }

@@ -19,6 +19,6 @@ public class SetActiveObject : MonoBehaviour
 	private IEnumerator SetGameObject()
 	{
 		yield return new WaitForSeconds(2f);
-		base.gameObject.SetActive(value: false);
+		gameObject.SetActive(false);
 	}
 }
