@@ -46,7 +46,6 @@ public class AutoDoor : MonoBehaviour
 	private void Survey()
 	{
 		float distance = 500f;
-		_ = GetComponent<BoxCollider2D>().size;
 		Vector3 position = transform.position;
 		Debug.DrawRay(position, front * distance, Color.red);
 		if (Physics2D.Raycast(position, front, distance, LayerMask.GetMask("Man", "Box", "FakeBox")) || Physics2D.Raycast(position, -front, distance, LayerMask.GetMask("Man", "Box", "FakeBox")))

@@ -17,7 +17,7 @@ public class BackgroundController : MonoBehaviour
 
 	private void Update()
 	{
-		float num = Mathf.Repeat(Time.time * speed, 1f);
-		rend.material.mainTextureOffset = new Vector2(0f - num, 0f);
+		float offset = Mathf.Repeat(Time.time * speed, 1f);
+		rend.material.mainTextureOffset = new Vector2(-offset, 0f);
 	}
 }

@@ -30,22 +30,18 @@ public class OrthoParallax : MonoBehaviour
 		// When the camera is not moving sideways, no layer is touched.
 		if (x != 0f)
 		{
-			BGLayer[] bGLayers = BGLayers;
-			for (int i = 0; i < bGLayers.Length; i++)
+			foreach (BGLayer layer in BGLayers)
 			{
-				BGLayer bGLayer = bGLayers[i];
 				// With a camera velocity of 4 and speedOverCam 0.5, each object in the layer moves
 				// 2 units per second along x. Its y and z stay the same.
-				float num = x * bGLayer.speedOverCam;
-				GameObject[] bgs = bGLayer.bgs;
-				foreach (GameObject gameObject in bgs)
+				float layerSpeed = x * layer.speedOverCam;
+				foreach (GameObject bg in layer.bgs)
 				{
-					float z = gameObject.transform.position.z;
-					float y = gameObject.transform.position.y;
-					float num2 = gameObject.transform.position.x;
-					num2 += num * Time.deltaTime;
-					Vector3 position = new Vector3(num2, y, z);
-					gameObject.transform.position = position;
+					float z = bg.transform.position.z;
+					float y = bg.transform.position.y;
+					float newX = bg.transform.position.x;
+					newX += layerSpeed * Time.deltaTime;
+					bg.transform.position = new Vector3(newX, y, z);
 				}
 			}
 		}

@@ -52,30 +52,30 @@ public class SawSpawner : MonoBehaviour
 		}
 		else if (spawnerType == SpawnerType.right)
 		{
-			GameObject spawnedSaw2 = ObjectPooling.instance.GetSpawnedSaw();
-			spawnedSaw2.GetComponent<Movement>().currentValue = transform.position.x;
-			spawnedSaw2.GetComponent<Movement>().movement = MovementType.onlyRight;
-			spawnedSaw2.transform.position = transform.position;
-			spawnedSaw2.GetComponent<Movement>().speed = speed;
-			spawnedSaw2.SetActive(true);
+			GameObject spawnedSaw = ObjectPooling.instance.GetSpawnedSaw();
+			spawnedSaw.GetComponent<Movement>().currentValue = transform.position.x;
+			spawnedSaw.GetComponent<Movement>().movement = MovementType.onlyRight;
+			spawnedSaw.transform.position = transform.position;
+			spawnedSaw.GetComponent<Movement>().speed = speed;
+			spawnedSaw.SetActive(true);
 		}
 		else if (spawnerType == SpawnerType.down)
 		{
-			GameObject spawnedSaw3 = ObjectPooling.instance.GetSpawnedSaw();
-			spawnedSaw3.GetComponent<Movement>().currentValue = transform.position.y;
-			spawnedSaw3.GetComponent<Movement>().movement = MovementType.onlyDown;
-			spawnedSaw3.transform.position = transform.position;
-			spawnedSaw3.GetComponent<Movement>().speed = speed;
-			spawnedSaw3.SetActive(true);
+			GameObject spawnedSaw = ObjectPooling.instance.GetSpawnedSaw();
+			spawnedSaw.GetComponent<Movement>().currentValue = transform.position.y;
+			spawnedSaw.GetComponent<Movement>().movement = MovementType.onlyDown;
+			spawnedSaw.transform.position = transform.position;
+			spawnedSaw.GetComponent<Movement>().speed = speed;
+			spawnedSaw.SetActive(true);
 		}
 		else if (spawnerType == SpawnerType.up)
 		{
-			GameObject spawnedSaw4 = ObjectPooling.instance.GetSpawnedSaw();
-			spawnedSaw4.GetComponent<Movement>().currentValue = transform.position.y;
-			spawnedSaw4.GetComponent<Movement>().movement = MovementType.onlyUp;
-			spawnedSaw4.transform.position = transform.position;
-			spawnedSaw4.GetComponent<Movement>().speed = speed;
-			spawnedSaw4.SetActive(true);
+			GameObject spawnedSaw = ObjectPooling.instance.GetSpawnedSaw();
+			spawnedSaw.GetComponent<Movement>().currentValue = transform.position.y;
+			spawnedSaw.GetComponent<Movement>().movement = MovementType.onlyUp;
+			spawnedSaw.transform.position = transform.position;
+			spawnedSaw.GetComponent<Movement>().speed = speed;
+			spawnedSaw.SetActive(true);
 		}
 	}
 }
