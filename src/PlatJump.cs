@@ -79,7 +79,7 @@ public class PlatJump : MonoBehaviour
             if(_myAnim){
                 _myAnim.SetBool("Jump", true);
             }
-            // Horizontal velocities are exchanged with the platform and vertical ones kept, e.g.
+            // Vertical velocities are exchanged with the platform and horizontal ones kept, e.g.
             // self (1,-4) and platform (3,0) become self (1,0), platform (3,-4).
             Vector2 targetvel=new Vector2(collision.GetComponent<Rigidbody2D>().velocity.x,_rb.velocity.y);
             Vector2 selfvel=new Vector2(_rb.velocity.x,collision.GetComponent<Rigidbody2D>().velocity.y);
