@@ -297,25 +297,25 @@ public class ManHold : MonoBehaviour
         if(isHoldUp && _box.GetComponent<BoxController>().isHolding){
             // Recoil keeps momentum balanced: the hero gets ThrowingSpeed scaled by box mass over
             // man mass, e.g. 6 * 3/2 = 9, in the opposite direction.
-            float Yiti=_box.GetComponent<BoxController>().BoxMass/GetComponentInParent<ManController>().ManMass*ThrowingSpeed;
+            float recoilSpeed=_box.GetComponent<BoxController>().BoxMass/GetComponentInParent<ManController>().ManMass*ThrowingSpeed;
                 if(GetComponentInParent<Flip>().IsRight){
                     // When the box is blocked on the throw side, only the hero recoils.
                     if(!_box.GetComponent<BoxController>().IsBlowRight){
                         _box.GetComponent<BoxController>().BoxRigidbody.velocity+=ThrowingSpeed*Vector2.right;
-                        ManRigidbody2D.velocity-=Yiti*Vector2.right;
+                        ManRigidbody2D.velocity-=recoilSpeed*Vector2.right;
                     }
                     else{
-                        ManRigidbody2D.velocity-=Yiti*Vector2.right;
+                        ManRigidbody2D.velocity-=recoilSpeed*Vector2.right;
                     }
                     
                 }
                 else{
                     if(!_box.GetComponent<BoxController>().IsBlowLeft){
                         _box.GetComponent<BoxController>().BoxRigidbody.velocity-=ThrowingSpeed*Vector2.right;
-                        ManRigidbody2D.velocity+=Yiti*Vector2.right;
+                        ManRigidbody2D.velocity+=recoilSpeed*Vector2.right;
                     }
                     else{
-                        ManRigidbody2D.velocity+=Yiti*Vector2.right;
+                        ManRigidbody2D.velocity+=recoilSpeed*Vector2.right;
                     }
                 }
             IsPush=true;
